@@ -116,6 +116,7 @@ namespace SVR
         }
         public static void showHand()
         {
+            if (Svr.SvrSetting.IsVR9Device) ShowHand();
         }
         public static void SetScreenPointInternal()
         {
