@@ -22,7 +22,7 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        protected Type type;
+        Type type;
         object instance;
         IntPtr rawClass;
 
