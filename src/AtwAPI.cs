@@ -230,10 +230,7 @@ namespace SVR
 
         public static int PrepareFrame(AvrQuatf pose)
         {
-            int ret = 0;
-
-            ret = AtwAPI.nativePrepareFrame( pose);
-            return ret;
+            return nativePrepareFrame(pose);
         }
 
         /// <summary>
