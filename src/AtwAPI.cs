@@ -149,13 +149,13 @@ namespace SVR
                 jniutils = new AndroidJavaClass("com.allara.sdk.JniUtiles");
                 // Method ids are resolved once here so each button query avoids a name lookup per
                 // call.
-                nativeRecentClick_methodid = (AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeRecentClick", "()Z"));
-                SvrControllerV2_methodid = (AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "SvrControllerV2", "()Z"));
-                nativeHomeButtonClick_methodid = (AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeHomeButtonClick", "()Z"));
-                nativeVolumeUpKeyDown_methodid = (AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeVolumeUpKeyDown", "()Z"));
-                nativeVolumeDownKeyDown_methodid = (AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeVolumeDownKeyDown", "()Z"));
-                nativeVolumeUpKeyUp_methodid = (AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeVolumeUpKeyUp", "()Z"));
-                nativeVolumeDownKeyUp_methodid = (AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeVolumeDownKeyUp", "()Z"));
+                nativeRecentClick_methodid = AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeRecentClick", "()Z");
+                SvrControllerV2_methodid = AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "SvrControllerV2", "()Z");
+                nativeHomeButtonClick_methodid = AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeHomeButtonClick", "()Z");
+                nativeVolumeUpKeyDown_methodid = AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeVolumeUpKeyDown", "()Z");
+                nativeVolumeDownKeyDown_methodid = AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeVolumeDownKeyDown", "()Z");
+                nativeVolumeUpKeyUp_methodid = AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeVolumeUpKeyUp", "()Z");
+                nativeVolumeDownKeyUp_methodid = AndroidJNI.GetStaticMethodID(jniutils.GetRawClass(), "nativeVolumeDownKeyUp", "()Z");
 
             }
             if (!Svr.SvrSetting.IsVR9Device)
